@@ -142,5 +142,10 @@ namespace ZalvoVo
             // Native memory is already released, so finalization is not needed.
             GC.SuppressFinalize(this);
         }
+
+        ~ZalvoVoWrapper()
+        {
+            Dispose(false);
+        }
     }
 }
