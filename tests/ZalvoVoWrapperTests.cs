@@ -1,4 +1,5 @@
 using System;
+using System.Reflection;
 using Xunit;
 
 namespace ZalvoVo.Tests
@@ -63,6 +64,9 @@ namespace ZalvoVo.Tests
             calibration.Dispose();
             calibration.Dispose();
             Assert.Throws<NullReferenceException>(() => calibration.CropWeight(15.0));
+            var dropped = new ZalvoVoWrapper();
+            typeof(ZalvoVoWrapper).GetMethod("Finalize", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(dropped, null);
+            Assert.Throws<NullReferenceException>(() => dropped.CropWeight(15.0));
         }
     }
 }
