@@ -44,14 +44,10 @@ namespace ZalvoVo
         private unsafe void ReleaseNativeDisposing()
         {
             AgLCalibration* t0 = this.zalvoVoPtr;
-            AgLCalibration* t1;
-            AgLCalibration* t2;
             if (t0 != null)
             {
-                t2 = t0;
-                Module1.MODE_AgLCalibrationDispose(t2);
-                t1 = t2;
-                Module1.delete((void*)t1);
+                Module1.MODE_AgLCalibrationDispose(t0);
+                Module1.delete(t0);
                 // Clearing the field makes a second release a no-op, so Dispose can be called more
                 // than once.
                 this.zalvoVoPtr = null;
@@ -111,14 +107,10 @@ namespace ZalvoVo
         private unsafe void ReleaseNativeFinalizing()
         {
             AgLCalibration* t0 = this.zalvoVoPtr;
-            AgLCalibration* t1;
-            AgLCalibration* t2;
             if (t0 != null)
             {
-                t2 = t0;
-                Module1.MODE_AgLCalibrationDispose(t2);
-                t1 = t2;
-                Module1.delete((void*)t1);
+                Module1.MODE_AgLCalibrationDispose(t0);
+                Module1.delete(t0);
                 this.zalvoVoPtr = null;
             }
         }
