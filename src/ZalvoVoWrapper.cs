@@ -43,11 +43,11 @@ namespace ZalvoVo
 
         private unsafe void ReleaseNativeDisposing()
         {
-            AgLCalibration* t0 = this.zalvoVoPtr;
-            if (t0 != null)
+            AgLCalibration* calibrationPtr = this.zalvoVoPtr;
+            if (calibrationPtr != null)
             {
-                Module1.MODE_AgLCalibrationDispose(t0);
-                Module1.delete(t0);
+                Module1.MODE_AgLCalibrationDispose(calibrationPtr);
+                Module1.delete(calibrationPtr);
                 // Clearing the field makes a second release a no-op, so Dispose can be called more
                 // than once.
                 this.zalvoVoPtr = null;
@@ -106,11 +106,11 @@ namespace ZalvoVo
 
         private unsafe void ReleaseNativeFinalizing()
         {
-            AgLCalibration* t0 = this.zalvoVoPtr;
-            if (t0 != null)
+            AgLCalibration* calibrationPtr = this.zalvoVoPtr;
+            if (calibrationPtr != null)
             {
-                Module1.MODE_AgLCalibrationDispose(t0);
-                Module1.delete(t0);
+                Module1.MODE_AgLCalibrationDispose(calibrationPtr);
+                Module1.delete(calibrationPtr);
                 this.zalvoVoPtr = null;
             }
         }
